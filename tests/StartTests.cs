@@ -1,0 +1,26 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class StartTests : GameTest
+{
+    [Fact]
+    public void J01_SplashOnFreshInstall_SetsDefaultsAndLoadsMainmenuAfterThreeAndAHalfSeconds()
+    {
+        Engine.BuildScenes = new[] { "Splash", "Mainmenu" };
+        Scenes.Splash();
+
+        Engine.Run(3.5f);
+        Assert.True(MyUtils.GetBool(MyConstants.DIANA));
+        Assert.False(MyUtils.GetBool(MyConstants.SMITH));
+        Assert.False(MyUtils.GetBool(MyConstants.JAMES));
+        Assert.True(MyUtils.GetBool(MyConstants.KEY_SOUND));
+        Assert.True(MyUtils.GetBool(MyConstants.SFX_KEY_SOUND));
+        Assert.Equal(1, MyUtils.GetInt(MyConstants.SELECTED_CHARACTER));
+        Assert.NotEqual("Mainmenu", SceneManager.GetActiveScene().name);
+
+        Engine.Run(0.04f);
+        Assert.Equal("Mainmenu", SceneManager.GetActiveScene().name);
+        Assert.NotNull(Object.FindObjectOfType<SoundController>());
+    }
+}
