@@ -20,7 +20,7 @@ public abstract class UITweener : MonoBehaviour
     void Update()
     {
         if (Time.time < startTime - 1e-4f) return;
-        float factor = duration <= 0 ? 1 : Math.Clamp((Time.time - startTime) / duration, 0, 1);
+        float factor = Engine.Progress(startTime, duration);
         Sample(factor);
         if (factor < 1) return;
         enabled = false;

@@ -118,7 +118,7 @@ namespace UnityEngine.UI
         {
             get
             {
-                float t = fadeTime <= 0 ? 1 : Math.Clamp((Time.time - fadeStart) / fadeTime, 0, 1);
+                float t = Engine.Progress(fadeStart, fadeTime);
                 return new Color(baseColor.r, baseColor.g, baseColor.b, fadeFrom + (fadeTo - fadeFrom) * t);
             }
             set

@@ -33,6 +33,10 @@ namespace UnityEngine
 
         internal static double Now => frame * (double)FrameTime;
 
+        // How far a change begun at start has come, 0 to 1, over duration seconds of the clock.
+        internal static float Progress(float start, float duration) =>
+            duration <= 0 ? 1 : (float)Math.Clamp((Now - start) / duration + 1e-4, 0, 1);
+
         public static void Reset()
         {
             objects.Clear();
