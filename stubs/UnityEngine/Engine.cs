@@ -31,7 +31,8 @@ namespace UnityEngine
         static string pendingScene;
         internal static Scene activeScene;
 
-        internal static double Now => frame * (double)FrameTime;
+        // Floats read as the decimals they are written as (0.02f as 0.02), so long runs keep whole frames.
+        internal static double Now => frame * (double)(decimal)FrameTime;
 
         public static void Reset()
         {
@@ -52,7 +53,7 @@ namespace UnityEngine
         // Runs the player loop in fixed frames for the given seconds of the engine's clock.
         public static void Run(float seconds)
         {
-            double end = Now + seconds - 1e-6;
+            double end = Now + (double)(decimal)seconds - 1e-6;
             while (Now < end) Frame();
         }
 
