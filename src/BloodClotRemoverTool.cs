@@ -77,10 +77,11 @@ public class BloodClotRemoverTool : MonoBehaviour
 
 	/// <summary>
 	/// Called by BloodClot once both clots are gone: locks the tool, returns it and advances the
-	/// step.
+	/// step. Both clots call it when they finish within 1.3 s of each other; the later call is ignored.
 	/// </summary>
 	public void ToolProcessed()
 	{
+		if (!canMove) return;
 		canMove = false;
 		StartCoroutine(MoveBackE());
 		_tumorSurgeryManager.NextTool();
