@@ -11,14 +11,16 @@ public abstract class UITweener : MonoBehaviour
     public float delay;
 
     readonly List<Action> onFinished = new List<Action>();
-    float startTime;
+    float enabledAt;
 
     public void AddOnFinished(Action method) => onFinished.Add(method);
 
-    void OnEnable() => startTime = Time.time + delay;
+    void OnEnable() => enabledAt = Time.time;
 
+    // The delay is read once running, as NGUI does, so one set just after AddComponent counts.
     void Update()
     {
+        float startTime = enabledAt + delay;
         if (Time.time < startTime - 1e-4f) return;
         float factor = duration <= 0 ? 1 : Math.Clamp((Time.time - startTime) / duration, 0, 1);
         Sample(factor);
