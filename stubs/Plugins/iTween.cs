@@ -55,7 +55,7 @@ public class iTween : MonoBehaviour
 
     void Update()
     {
-        float t = duration <= 0 ? 1 : Math.Clamp((Time.time - startTime) / duration, 0, 1);
+        float t = duration <= 0 || Time.time >= startTime + duration - 1e-4f ? 1 : Math.Clamp((Time.time - startTime) / duration, 0, 1);
         Vector3 value = Vector3.Lerp(from, to, t);
         if (kind == "scale") transform.localScale = value;
         else if (kind == "rotate") transform.localRotation = Quaternion.Euler(value.x, value.y, value.z);
