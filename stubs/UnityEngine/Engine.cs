@@ -35,8 +35,11 @@ namespace UnityEngine
         internal static double Now => frame * (double)(decimal)FrameTime;
 
         // How far a change begun at start has come, 0 to 1, over duration seconds of the clock.
-        internal static float Progress(float start, float duration) =>
-            duration <= 0 ? 1 : (float)Math.Clamp((Now - start) / duration + 1e-4, 0, 1);
+        internal static float Progress(float start, float duration)
+        {
+            double done = duration <= 0 ? 1 : (Now - start) / duration;
+            return done > 1 - 1e-4 ? 1 : (float)Math.Max(done, 0);
+        }
 
         public static void Reset()
         {
