@@ -43,7 +43,7 @@ public class iTween : MonoBehaviour
     static void Launch(GameObject target, string kind, bool local, Vector3 from, Vector3 to, Hashtable args)
     {
         foreach (Component c in target.components.ToArray())
-            if (c is iTween running && running.kind == kind) Engine.RemoveNow(running);
+            if (c is iTween running && running.kind == kind) Engine.DestroyNow(running);
         iTween tween = target.AddComponent<iTween>();
         tween.kind = kind;
         tween.local = local;

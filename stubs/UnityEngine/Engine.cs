@@ -235,10 +235,8 @@ namespace UnityEngine
             if (obj) doomed.Add(obj);
         }
 
-        // Takes a component off at once; iTween uses it to replace a running tween.
-        internal static void RemoveNow(Component c) => DestroyNow(c);
-
-        static void DestroyNow(Object obj)
+        // At the end of a frame; iTween also uses it to replace a running tween at once.
+        internal static void DestroyNow(Object obj)
         {
             if (obj == null || obj.destroyed) return;
             if (obj is GameObject go)

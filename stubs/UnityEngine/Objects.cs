@@ -25,11 +25,8 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object => (T)(Object)Engine.Clone(original as GameObject);
 
-        public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation)
-        {
-            GameObject copy = Engine.Clone(original, position, rotation);
-            return copy;
-        }
+        public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation) =>
+            Engine.Clone(original, position, rotation);
     }
 
     public sealed class GameObject : Object
