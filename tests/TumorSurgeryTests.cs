@@ -75,6 +75,15 @@ public class TumorSurgeryTests : GameTest
         At(300, -400, tool.gameObject);
     }
 
+    static TumorMarkerTool Marker(out Image mark, out GameObject target)
+    {
+        var marker = Tool<TumorMarkerTool>("MarkerTool");
+        mark = marker.markerMarkGO.GetComponent<Image>();
+        mark.fillAmount = 0;
+        target = Target("2MarkerCollider");
+        return marker;
+    }
+
     TweenScale Pulse(int i) => m.bottomBarItems[i].GetComponent<TweenScale>();
     static int Count(string line) => Engine.Log.Count(l => l == line);
     static string Sprite(MonoBehaviour tool) => tool.GetComponent<Image>().sprite?.name;
@@ -83,10 +92,7 @@ public class TumorSurgeryTests : GameTest
     public void J26_StartAndMarker_PulsesTool1_RaisesBar1_TracesInThreeTaps_ThenStep2()
     {
         Scene();
-        var marker = Tool<TumorMarkerTool>("MarkerTool");
-        var mark = marker.markerMarkGO.GetComponent<Image>();
-        mark.fillAmount = 0;
-        var target = Target("2MarkerCollider");
+        var marker = Marker(out Image mark, out GameObject target);
         Engine.Run(0.02f);
         Assert.True(Pulse(1).enabled);
         Engine.Run(1.8f);
@@ -146,10 +152,7 @@ public class TumorSurgeryTests : GameTest
     public void J26_Marker_TapsBeforeTheDropIgnored_ReleaseSendsItHomeOnlyBeforeTheDrop()
     {
         Scene();
-        var marker = Tool<TumorMarkerTool>("MarkerTool");
-        var mark = marker.markerMarkGO.GetComponent<Image>();
-        mark.fillAmount = 0;
-        var target = Target("2MarkerCollider");
+        var marker = Marker(out Image mark, out GameObject target);
         Engine.Run(0.02f);
         marker.ObjectBeginDrag();
         marker.ObjectPointerDown();
