@@ -26,7 +26,7 @@ public class MiniGame1Manager : MonoBehaviour {
 	}
 
 	public void RestartLevel () {
-		SceneManager.LoadScene ("MiniGame-2");
+		SceneManager.LoadScene ("MiniGame-1");
 	}
 
 	IEnumerator CountDownE () {

@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 /// <summary>
-/// Survival mode: outlasting the timer sets SMITH, while a bucket hit shows the game-over popup.
+/// Survival mode: outlasting the timer sets SMITH (and JULIE for character 4), while a bucket hit shows the game-over popup.
 /// </summary>
 public class MiniGame2Manager : MonoBehaviour {
 
@@ -46,6 +46,7 @@ public class MiniGame2Manager : MonoBehaviour {
 	{
 		gameOverPopUp.SetActive (true);
 		timeLeftTxt.enabled = false;
+		StopAllCoroutines ();
 	}
 
 	IEnumerator CountDownE () {
@@ -64,6 +65,9 @@ public class MiniGame2Manager : MonoBehaviour {
 
 	void Complete () {
 		MyUtils.SetBool (MyConstants.SMITH, true);
+		if (charac == 4) {
+			MyUtils.SetBool (MyConstants.JULIE, true);
+		}
 		FlurryAnalyticsCheck.EndSessionFlurry ();
 		SceneManager.LoadScene ("SelectionScreen");
 	}

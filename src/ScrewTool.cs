@@ -98,7 +98,7 @@ public class ScrewTool : MonoBehaviour
       _rectTransform.pivot = new Vector2(0.5f, 0.5f);
       _boxCollider2D.enabled = true;
       _brainSurgeryManager.anyToolSelected = true;
-      _brainSurgeryManager.StartToolPopAnim();
+      _brainSurgeryManager.StopToolPopAnim();
     }
   }
 

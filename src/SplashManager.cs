@@ -5,9 +5,9 @@ using UnityEngine.SceneManagement;
 public class SplashManager : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
-		// First-launch unlock: Diana is open, Smith and James locked. Nothing here ever sets
-		// KEY_IS_APP_LAUNCHED_FIRST_TIME, so this runs on every launch.
+		// First-launch unlock: Diana is open, Smith and James locked; later launches keep what was unlocked.
 		if (MyUtils.GetBool (MyConstants.KEY_IS_APP_LAUNCHED_FIRST_TIME) == false) {
+			MyUtils.SetBool (MyConstants.KEY_IS_APP_LAUNCHED_FIRST_TIME, true);
 			MyUtils.SetBool (MyConstants.DIANA, true);
 			MyUtils.SetBool (MyConstants.SMITH, false);
 			MyUtils.SetBool (MyConstants.JAMES, false);

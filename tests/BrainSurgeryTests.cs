@@ -520,6 +520,7 @@ public class BrainSurgeryTests : GameTest
         }
         Engine.Run(0.02f);
         Pick(t);
+        Assert.False(m.bottomBarItems[7].GetComponent<TweenScale>().enabled);
         Engine.Touch(t.gameObject, screws[0]);
         Assert.True(screws[0].GetComponent<Image>().enabled);
         Assert.False(t.GetComponent<Image>().enabled);

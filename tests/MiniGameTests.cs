@@ -136,6 +136,16 @@ public class MiniGameTests : GameTest
     }
 
     [Fact]
+    public void J34_Pipes_RestartLevelReloadsMiniGame1()
+    {
+        var m = Scenes.With<MiniGame1Manager>("MiniGame1Manager");
+        m.timeLeftTxt = Scenes.With<Text>("TimeLeft");
+        m.RestartLevel();
+        Engine.Run(0.02f);
+        Assert.Equal("MiniGame-1", Scene);
+    }
+
+    [Fact]
     public void J35_Catch_BucketChangesLaneByArrowsAndSwipeAndCatchesTargets()
     {
         Catch(out _, out _);
@@ -176,9 +186,9 @@ public class MiniGameTests : GameTest
     }
 
     [Theory]
-    [InlineData(1, "1:00", 60)]
-    [InlineData(4, "1:30", 90)]
-    public void J35_Catch_OutlastingTheTimerUnlocksSmith(int patient, string shown, float seconds)
+    [InlineData(1, "1:00", 60, false)]
+    [InlineData(4, "1:30", 90, true)]
+    public void J35_Catch_OutlastingTheTimerUnlocksSmithAndJulieForPatient4(int patient, string shown, float seconds, bool julie)
     {
         MyUtils.SetInt(MyConstants.SELECTED_CHARACTER, patient);
         Catch(out Text timer, out _);
@@ -189,21 +199,27 @@ public class MiniGameTests : GameTest
         Assert.False(MyUtils.GetBool(MyConstants.SMITH));
         Engine.Run(0.02f);
         Assert.True(MyUtils.GetBool(MyConstants.SMITH));
+        Assert.Equal(julie, MyUtils.GetBool(MyConstants.JULIE));
         Assert.Equal("SelectionScreen", Scene);
     }
 
     [Fact]
-    public void J35_Catch_NotTargetShowsGameOverHidesTimerRemovesBucket()
+    public void J35_Catch_NotTargetShowsGameOverHidesTimerRemovesBucketAndStopsTheCountdown()
     {
+        MyUtils.SetInt(MyConstants.SELECTED_CHARACTER, 2);
         Catch(out Text timer, out GameObject popup);
         GameObject bucket = NewBucket(), bomb = Solid("Bomb", "Mini2NotTarget");
-        Engine.Run(0.02f);
+        Engine.Run(2);
         Engine.Touch(bucket, bomb);
         Engine.Run(0.02f);
         Assert.True(popup.activeSelf);
         Assert.False(timer.enabled);
         Assert.False(bucket);
         Assert.False(bomb);
+        Engine.Run(60);
+        Assert.False(MyUtils.GetBool(MyConstants.SMITH));
+        Assert.True(popup.activeSelf);
+        Assert.NotEqual("SelectionScreen", Scene);
     }
 
     [Fact]

@@ -23,4 +23,19 @@ public class StartTests : GameTest
         Assert.Equal("Mainmenu", SceneManager.GetActiveScene().name);
         Assert.NotNull(Object.FindObjectOfType<SoundController>());
     }
+
+    [Fact]
+    public void J01_LaterLaunch_KeepsThePatientsTheMiniGamesUnlocked()
+    {
+        Scenes.With<SplashManager>("SplashManager");
+        Engine.Run(0.02f);
+        MyUtils.SetBool(MyConstants.JAMES, true);
+        MyUtils.SetBool(MyConstants.SMITH, true);
+
+        Engine.Reset();
+        Scenes.With<SplashManager>("SplashManager");
+        Engine.Run(0.02f);
+        Assert.True(MyUtils.GetBool(MyConstants.JAMES));
+        Assert.True(MyUtils.GetBool(MyConstants.SMITH));
+    }
 }

@@ -129,7 +129,7 @@ namespace UnityEngine
                 mb.live = false;
                 Send(mb, "OnDisable");
             }
-            if (!mb.gameObject.activeInHierarchy) routines.RemoveAll(r => r.owner == mb && (r.done = true));
+            if (!mb.gameObject.activeInHierarchy) StopRoutines(mb);
         }
 
         internal static MethodInfo FindMethod(Type type, string name, int parameters)
@@ -195,6 +195,9 @@ namespace UnityEngine
         internal static void StopRoutine(MonoBehaviour owner, IEnumerator body) =>
             routines.RemoveAll(r => r.owner == owner && r.body == body && (r.done = true));
 
+        internal static void StopRoutines(MonoBehaviour owner) =>
+            routines.RemoveAll(r => r.owner == owner && (r.done = true));
+
         static void Step(Routine r)
         {
             bool more;
@@ -254,7 +257,7 @@ namespace UnityEngine
             {
                 if (mb.live) Send(mb, "OnDisable");
                 mb.live = false;
-                routines.RemoveAll(r => r.owner == mb && (r.done = true));
+                StopRoutines(mb);
             }
             component.destroyed = true;
             component.gameObject.components.Remove(component);

@@ -133,6 +133,8 @@ namespace UnityEngine
 
         public void StopCoroutine(IEnumerator routine) => Engine.StopRoutine(this, routine);
 
+        public void StopAllCoroutines() => Engine.StopRoutines(this);
+
         internal override Component CopyTo(GameObject owner)
         {
             var copy = (MonoBehaviour)base.CopyTo(owner);
