@@ -67,9 +67,7 @@ public class InjectionTool : MonoBehaviour
 
 	public void ObjectDrag()
 	{
-		// Unlike begin-drag, this checks no step number, so it moves the tool whenever canMove is
-		// true.
-		if (canMove)
+		if (canMove && _brainSurgeryManager.objectToolCount == 1)
 		{
 			base.transform.position = Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, 10f));
 		}

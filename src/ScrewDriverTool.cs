@@ -205,9 +205,10 @@ public class ScrewDriverTool : MonoBehaviour
     iTween.MoveTo(gameObject, iTween.Hash("position", stationartyPos, "time", 1, "islocal", true));
     transform.parent = stationaryParent.transform;
     _rectTransform.pivot = new Vector2(0.5f, 0.5f);
-    // The collider and canMove come back after each hit. After the sixth hit they are cleared
-    // again below, so the tool stays in the tray.
-    _boxCollider2D.enabled = true;
+    // canMove comes back after each hit; the collider stays off until the next drag, so the way
+    // back counts no screw. After the sixth hit canMove is cleared again below, so the tool stays
+    // in the tray.
+    _boxCollider2D.enabled = false;
     imgOfTool.sprite = spriteOfStationaryTool;
     imgOfTool.SetNativeSize();
     canMove = true;

@@ -135,8 +135,7 @@ public class SelectionManager : MonoBehaviour {
 		} 
 		else {
 			StartCoroutine ("ScaleUpPopup", miniGame1.gameObject);
-			// A locked James stores 2, not 3.
-			MyUtils.SetInt (MyConstants.SELECTED_CHARACTER, 2);
+			MyUtils.SetInt (MyConstants.SELECTED_CHARACTER, 3);
 		}
         _adsController.SHOW_ADMOB_INTERSTITIAL();
 	}

@@ -71,8 +71,9 @@ public class TumorLaserTool : MonoBehaviour
     {
         if (canMove)
         {
-            // Clearing this lets a running flicker loop end on its next check.
+            // Stopping the flicker loop here keeps it from setting its sprite after the tray sprite.
             isCollidedWithTarget = false;
+            StopCoroutine("LaserAnimE");
             transform.parent = stationaryParent.transform;
             imgOfTool.sprite = spriteOfStationaryTool;
             imgOfTool.SetNativeSize();
@@ -119,9 +120,8 @@ public class TumorLaserTool : MonoBehaviour
         {
             Debug.Log("Enter");
             isCollidedWithTarget = true;
-            // Every enter starts a fresh flicker loop. Each loop runs until isCollidedWithTarget
-            // is false.
-            StartCoroutine(LaserAnimE());
+            // Every enter starts a fresh flicker loop; the exit stops it, so only one runs.
+            StartCoroutine("LaserAnimE");
             _soundController.PlayLaserSound();
         }
     }
@@ -131,15 +131,17 @@ public class TumorLaserTool : MonoBehaviour
         if (other.gameObject.tag == "TumorCollider")
         {
             Debug.Log("Exit");
+            // A laser dragged off the tumor goes back to the non-flash sprite.
+            if (isCollidedWithTarget) imgOfTool.sprite = spriteOfMovableTool;
             isCollidedWithTarget = false;
-            StopCoroutine(LaserAnimE());
+            StopCoroutine("LaserAnimE");
             _soundController.StopLaserSound();
         }
     }
 
     /// <summary>
     /// The sprite swaps every 0.05 s, about ten flashes per second. Each pass ends on
-    /// spriteOfMovableTool, so the tool stops on the non-flash sprite.
+    /// spriteOfMovableTool, the non-flash sprite.
     /// </summary>
     IEnumerator LaserAnimE()
     {
@@ -171,9 +173,9 @@ public class TumorLaserTool : MonoBehaviour
 
     IEnumerator MoveBackE()
     {
-        // Clearing the flag first makes any flicker loop exit within one 0.05 s step, so it cannot
-        // overwrite the tray sprite.
+        // Stopping the flicker loop first keeps it from overwriting the tray sprite.
         isCollidedWithTarget = false;
+        StopCoroutine("LaserAnimE");
         imgOfTool.sprite = spriteOfStationaryTool;
         _boxCollider2D.enabled = false;
         _soundController.StopLaserSound();

@@ -129,8 +129,8 @@ public class TweezerToolBar2 : MonoBehaviour
         }
 
         // After pickup the tool follows the pointer without the step check, unlike the normal drag
-        // branch.
-        if(isCollectedKhaal)
+        // branch, until the mole is attached.
+        if(canMove && isCollectedKhaal)
         {
              transform.position = (Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, 10)));
 

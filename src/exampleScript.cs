@@ -12,8 +12,13 @@ public class exampleScript : MonoBehaviour, IGSSInAppPurchases
 	private void Start()
 	{
 		// Delegate.Combine appends to any handlers already subscribed rather than replacing them,
-		// so each Start adds one more subscription.
+		// so each Start adds one more subscription, and OnDestroy takes it off again.
 		ConsoliAds.onRewardedVideoAdCompletedEvent = (Action)Delegate.Combine(ConsoliAds.onRewardedVideoAdCompletedEvent, new Action(onRewardedVideoAdCompleted));
+	}
+
+	private void OnDestroy()
+	{
+		ConsoliAds.onRewardedVideoAdCompletedEvent = (Action)Delegate.Remove(ConsoliAds.onRewardedVideoAdCompletedEvent, new Action(onRewardedVideoAdCompleted));
 	}
 
 	public void purchaseIAppItem()

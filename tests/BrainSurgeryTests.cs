@@ -331,6 +331,17 @@ public class BrainSurgeryTests : GameTest
     }
 
     [Fact]
+    public void J15_Injection_IgnoresDragsAtAnotherStep()
+    {
+        Scene(2);
+        InjectionTool t = Injection();
+        Engine.Run(0.02f);
+        Pick(t, 5, 5);
+        Drag(t, 9, 9);
+        Assert.Equal(Slot, t.transform.localPosition);
+    }
+
+    [Fact]
     public void J16_Marker_SteeredAlongThePathFillsTheMarkTurnsAndReturnsAtStepThree()
     {
         Scene(2);
@@ -578,6 +589,12 @@ public class BrainSurgeryTests : GameTest
             Assert.NotEqual(0f, cols[i].screwGO.transform.localRotation.eulerAngles.z);
             Engine.Run(1.75f);
             Assert.False(spin.enabled);
+            if (i < 5)
+            {
+                // On its way back the driver passes over the next screw without counting it.
+                Engine.Touch(t.gameObject, cols[i + 1].gameObject);
+                Assert.True(cols[i + 1].hint.activeSelf);
+            }
             Assert.Equal(i < 5 ? 8 : 9, m.objectToolCount);
         }
         Engine.Run(1.05f);
@@ -624,6 +641,9 @@ public class BrainSurgeryTests : GameTest
         Assert.Equal(V(0, 0), m.bar3.transform.localPosition);
         Assert.Equal(V(0, -300), m.bar1.transform.localPosition);
         Assert.Equal(V(0, -300), m.bar2.transform.localPosition);
+        Pick(t, 9, 9);
+        Drag(t, 9, 9);
+        Assert.Equal(Slot, t.transform.localPosition);
     }
 
     [Fact]

@@ -97,6 +97,11 @@ public class HooksTests : GameTest
             Gss + "showAd a3_MAIN_MENU_PAUSE", Gss + "showAd a2_LEVEL_END", Gss + "showAd a1_MAIN_MENU",
             Gss + "logScreen testScene", Gss + "sendFeedbackEmail", Gss + "openRateApp",
             "GooglePlayCenterWrapper: showAcievements", "GooglePlayCenterWrapper: showLeaderboard ''" }, Engine.Log);
+        Object.Destroy(hooks.gameObject);
+        Scenes.With<exampleScript>("Hooks");
+        Engine.Run(0.02f);
+        ConsoliAds.onRewardedVideoAdCompletedEvent();
+        Assert.Equal(2, Engine.Log.Count(l => l.StartsWith("Rewarded Video")));
     }
 
     [Fact]

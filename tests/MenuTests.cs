@@ -206,11 +206,11 @@ public class MenuTests : GameTest
         Assert.True(selection.jamesMini.GetComponent<Image>().enabled && selection.smithMini.GetComponent<Image>().enabled);
 
         foreach (var (tap, popup, patient) in new (System.Action, GameObject, int)[] {
-            (selection.Smith, selection.miniGame2, 2), (selection.James, selection.miniGame1, 0), (selection.Julie, selection.miniGame3, 4) })
+            (selection.Smith, selection.miniGame2, 2), (selection.James, selection.miniGame1, 3), (selection.Julie, selection.miniGame3, 4) })
         {
             tap();
             Engine.Run(0.5f);
-            if (patient > 0) Assert.Equal(patient, MyUtils.GetInt(MyConstants.SELECTED_CHARACTER));
+            Assert.Equal(patient, MyUtils.GetInt(MyConstants.SELECTED_CHARACTER));
             Assert.True(transBg.enabled);
             Assert.Equal(1f, Scale(popup), 3);
             Assert.Equal(0f, popups.Where(p => p != popup).Sum(Scale), 3);

@@ -363,9 +363,12 @@ public class TumorSurgeryTests : GameTest
         Engine.Run(0.2f);
         Assert.Equal(still, Sprite(laser));
 
+        Engine.Touch(laser.gameObject, tumor);
+        Engine.Run(0.02f);
         laser.ObjectPointerUp();
         Engine.Run(0.42f);
         Home(laser);
+        Assert.Equal("Tumor_gameplay/Tray_tool/laser", Sprite(laser));
         Assert.Equal(6, m.objectToolCount);
 
         Drop(laser, tumor);

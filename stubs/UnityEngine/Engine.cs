@@ -177,16 +177,17 @@ namespace UnityEngine
             public long resumeFrame;
             public double due;
             public Coroutine waitFor;
+            public string name;
         }
 
-        internal static Coroutine StartRoutine(MonoBehaviour owner, IEnumerator body)
+        internal static Coroutine StartRoutine(MonoBehaviour owner, IEnumerator body, string name = null)
         {
             if (!owner.gameObject.activeInHierarchy)
             {
                 Debug.Log("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            var r = new Routine { owner = owner, body = body };
+            var r = new Routine { owner = owner, body = body, name = name };
             routines.Add(r);
             Step(r);
             return r;
@@ -195,8 +196,8 @@ namespace UnityEngine
         internal static void StopRoutine(MonoBehaviour owner, IEnumerator body) =>
             routines.RemoveAll(r => r.owner == owner && r.body == body && (r.done = true));
 
-        internal static void StopRoutines(MonoBehaviour owner) =>
-            routines.RemoveAll(r => r.owner == owner && (r.done = true));
+        internal static void StopRoutines(MonoBehaviour owner, string name = null) =>
+            routines.RemoveAll(r => r.owner == owner && (name == null || r.name == name) && (r.done = true));
 
         static void Step(Routine r)
         {
@@ -256,6 +257,7 @@ namespace UnityEngine
             if (component is MonoBehaviour mb)
             {
                 if (mb.live) Send(mb, "OnDisable");
+                if (mb.awoken) Send(mb, "OnDestroy");
                 mb.live = false;
                 StopRoutines(mb);
             }

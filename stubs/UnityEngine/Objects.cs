@@ -124,14 +124,18 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartRoutine(this, routine);
 
-        // Finds the (private) coroutine method by name, as Unity does for the string form.
-        public Coroutine StartCoroutine(string methodName, object value)
+        // Finds the (private) coroutine method by name, as Unity does for the string form; only
+        // routines started this way stop by name.
+        public Coroutine StartCoroutine(string methodName, object value = null)
         {
-            var method = Engine.FindMethod(GetType(), methodName, 1);
-            return StartCoroutine((IEnumerator)method.Invoke(this, new[] { value }));
+            object[] args = value == null ? new object[0] : new[] { value };
+            var method = Engine.FindMethod(GetType(), methodName, args.Length);
+            return Engine.StartRoutine(this, (IEnumerator)method.Invoke(this, args), methodName);
         }
 
         public void StopCoroutine(IEnumerator routine) => Engine.StopRoutine(this, routine);
+
+        public void StopCoroutine(string methodName) => Engine.StopRoutines(this, methodName);
 
         public void StopAllCoroutines() => Engine.StopRoutines(this);
 
