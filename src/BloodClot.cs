@@ -57,10 +57,11 @@ public class BloodClot : MonoBehaviour
         imgOfThis.CrossFadeAlpha(0, 1.0f, true);
         yield return new WaitForSeconds(1);
         finishParticles.SetActive(true);
-        // The check runs about 1.3 s after finishing. If both clots finish within that window,
-        // ToolProcessed can be called more than once.
+        // The check runs about 1.3 s after finishing; the first clot to see both finished clears
+        // the count, so ToolProcessed is called once.
         if (removeBloodCount > 1)
         {
+            removeBloodCount = 0;
             Debug.Log("Finished");
             _bloodClotRemoverTool.ToolProcessed();
         }

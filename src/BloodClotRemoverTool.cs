@@ -81,7 +81,6 @@ public class BloodClotRemoverTool : MonoBehaviour
 	/// </summary>
 	public void ToolProcessed()
 	{
-		if (!canMove) return;
 		canMove = false;
 		StartCoroutine(MoveBackE());
 		_tumorSurgeryManager.NextTool();
