@@ -113,7 +113,7 @@ public class BpTool : MonoBehaviour
 
         // While still draggable, releasing returns the cuff to its slot; after attaching, release
         // ends a tap instead.
-        if (canMove)
+        if (canMove && _checkupScreenManager.processedTool == 3)
         {
             transform.parent = stationaryParent.transform;
 

@@ -11,6 +11,7 @@ public class MainmenuManager : MonoBehaviour {
 	public GameObject playBtn;
 	public GameObject loadingGO;
 	private Fade _fade;
+	private bool isPlayClicked;
 
 	void Start () {
 		FlurryAnalyticsCheck.StartFlurry ("Mainmenu");
@@ -47,6 +48,9 @@ public class MainmenuManager : MonoBehaviour {
 	}
 
 	public void PlayButtonClick () {
+		// A second tap while the loading sequence runs starts no second one.
+		if (isPlayClicked) return;
+		isPlayClicked = true;
 		StartCoroutine (PlayButtonAnimE ());
 		_soundController.PlayButtonTapSound ();
 	}

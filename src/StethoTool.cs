@@ -85,7 +85,7 @@ public class StethoTool : MonoBehaviour {
     /// </summary>
     public void ObjectPointerUp()
     {
-		if (canMove) {
+		if (canMove && _checkupScreenManager.processedTool == 4) {
 			transform.parent = stationaryParent.transform;
 			_rectTransform.pivot = new Vector2 (0.5f, 0.5f);
 			iTween.MoveTo (gameObject, iTween.Hash ("position", stationartyPos, "time", 1, "islocal", true));

@@ -83,7 +83,7 @@ public class ThermometerTool : MonoBehaviour {
 	public void ObjectPointerUp () {
 		// Releasing the tool before it reaches the patient snaps it home and restores its bar
 		// sprite, size and idle pulse.
-		if (canMove) {
+		if (canMove && _checkupScreenManager.processedTool == 2) {
 			transform.SetParent (stationaryParent.transform);
 			_rectTransform.pivot = new Vector2 (0.5f, 0.5f);
 			iTween.MoveTo (gameObject, iTween.Hash ("position", stationartyPos, "time", 0.4f, "islocal", true));

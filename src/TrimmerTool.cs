@@ -228,9 +228,9 @@ public class TrimmerTool : MonoBehaviour
 
     void OnTriggerStay2D(Collider2D other)
     {
-        // Also stamps while resting inside any trigger when canDraw is set, even without a drag
-        // event.
-        if (canDraw)
+        // Also stamps while held inside any trigger when canDraw is set, even without a drag
+        // event; a released tool returning to its slot stamps nothing.
+        if (canDraw && canMove)
         {
             DrawImage();
         }

@@ -196,6 +196,7 @@ public class TumorKnifeTool : MonoBehaviour
         iTween.MoveTo(gameObject, iTween.Hash("position", new Vector3(-105f, -194f, 0f), "time", time, "islocal", true));
         yield return new WaitForSeconds(waitTime);
         imgOfMarkerMark.fillAmount = 0.51f;
+        imgOfKatray.fillAmount = imgOfMarkerMark.fillAmount;
         iTween.MoveTo(gameObject, iTween.Hash("position", new Vector3(-160f, -152f, 0f), "time", time, "islocal", true));
         yield return new WaitForSeconds(waitTime);
         imgOfMarkerMark.fillAmount = 0.56f;
