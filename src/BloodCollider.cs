@@ -1,4 +1,3 @@
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -32,7 +31,7 @@ public class BloodCollider : MonoBehaviour
 
 	private void Start()
 	{
-		_soundController = UnityEngine.Object.FindObjectOfType<SoundController>();
+		_soundController = FindObjectOfType<SoundController>();
 		imgOfBlood = bloodGO.GetComponent<Image>();
 		_cottonTool = cottonTool.GetComponent<CottonTool>();
 	}
@@ -46,7 +45,7 @@ public class BloodCollider : MonoBehaviour
 		if (other.gameObject.tag == "CottonTool")
 		{
 			_soundController.PlayCottonSingleSound();
-			UnityEngine.Debug.Log("cotton tool");
+			Debug.Log("cotton tool");
 			count++;
 			// Alpha drops by 0.05 per hit, so after 11 hits it is 0.45, not zero, when the blood
 			// is hidden.

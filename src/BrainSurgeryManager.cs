@@ -1,4 +1,3 @@
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -68,8 +67,8 @@ public class BrainSurgeryManager : MonoBehaviour
 
 	private void Start()
 	{
-		_adsController = UnityEngine.Object.FindObjectOfType<AdsController>();
-		_soundController = UnityEngine.Object.FindObjectOfType<SoundController>();
+		_adsController = FindObjectOfType<AdsController>();
+		_soundController = FindObjectOfType<SoundController>();
 		imgOfKhaal = khaalGO.GetComponent<Image>();
 		spriteOfFoldedKhaal = Resources.Load<Sprite>(foldedKhaalLocation);
 		spriteOfUnfoldedKhaal = Resources.Load<Sprite>(unFoldedKhaalLocation);
@@ -133,7 +132,7 @@ public class BrainSurgeryManager : MonoBehaviour
 		// Increment before indexing; bottomBarItems must hold at least objectToolCount + 1 entries
 		// or the lookup throws.
 		objectToolCount++;
-		UnityEngine.Debug.Log("I am running ,my count " + objectToolCount);
+		Debug.Log("I am running ,my count " + objectToolCount);
 		_tweenScaleOfTool = bottomBarItems[objectToolCount - 1].GetComponent<TweenScale>();
 		_tweenScaleOfTool.enabled = false;
 		_tweenScaleOfTool = bottomBarItems[objectToolCount].GetComponent<TweenScale>();

@@ -1,4 +1,3 @@
-using System;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
@@ -45,14 +44,14 @@ public class CottonTool : MonoBehaviour
 
 	private void Start()
 	{
-		_soundController = UnityEngine.Object.FindObjectOfType<SoundController>();
-		_brainSurgeryManager = UnityEngine.Object.FindObjectOfType<BrainSurgeryManager>();
-		imgOfTool = this.GetComponent<Image>();
+		_soundController = FindObjectOfType<SoundController>();
+		_brainSurgeryManager = FindObjectOfType<BrainSurgeryManager>();
+		imgOfTool = GetComponent<Image>();
 		spriteOfMovableTool = Resources.Load<Sprite>("BrainSurgery/cotton");
 		spriteOfStationaryTool = Resources.Load<Sprite>("BrainSurgery/tray-cotton");
-		_rectTransform = this.GetComponent<RectTransform>();
-		stationartyPos = base.transform.localPosition;
-		_boxCollider2D = this.GetComponent<BoxCollider2D>();
+		_rectTransform = GetComponent<RectTransform>();
+		stationartyPos = transform.localPosition;
+		_boxCollider2D = GetComponent<BoxCollider2D>();
 	}
 
 	private void FixedUpdate()
@@ -75,9 +74,9 @@ public class CottonTool : MonoBehaviour
 	{
 		if (canMove)
 		{
-			base.transform.SetParent(stationaryParent.transform);
+			transform.SetParent(stationaryParent.transform);
 			_rectTransform.pivot = new Vector2(0.5f, 0.5f);
-			iTween.MoveTo(base.gameObject, iTween.Hash("position", stationartyPos, "time", 0.4f, "islocal", true));
+			iTween.MoveTo(gameObject, iTween.Hash("position", stationartyPos, "time", 0.4f, "islocal", true));
 			imgOfTool.sprite = spriteOfStationaryTool;
 			imgOfTool.SetNativeSize();
 			_boxCollider2D.enabled = false;
@@ -90,9 +89,9 @@ public class CottonTool : MonoBehaviour
 		if (canMove && _brainSurgeryManager.objectToolCount == 5)
 		{
 			// Reparenting to the moveable layer lets it draw above the scene while dragged.
-			base.transform.parent = moveableParent.transform;
+			transform.parent = moveableParent.transform;
 			// z = 10 sets the depth from the camera that ScreenToWorldPoint projects to.
-			base.transform.position = Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, 10f));
+			transform.position = Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, 10f));
 			imgOfTool.sprite = spriteOfMovableTool;
 			imgOfTool.SetNativeSize();
 			_rectTransform.pivot = new Vector2(0.5f, 0.5f);
@@ -107,7 +106,7 @@ public class CottonTool : MonoBehaviour
 	{
 		if (canMove && _brainSurgeryManager.objectToolCount == 5)
 		{
-			base.transform.position = Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, 10f));
+			transform.position = Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, 10f));
 		}
 	}
 
@@ -145,9 +144,9 @@ public class CottonTool : MonoBehaviour
 	{
 		_boxCollider2D.enabled = false;
 		yield return new WaitForSeconds(1f);
-		iTween.RotateTo(base.gameObject, iTween.Hash("rotation", new Vector3(0f, 0f, 0f), "time", 0.2f, "islocal", true));
-		iTween.MoveTo(base.gameObject, iTween.Hash("position", stationartyPos, "time", 1, "islocal", true));
-		base.transform.parent = stationaryParent.transform;
+		iTween.RotateTo(gameObject, iTween.Hash("rotation", new Vector3(0f, 0f, 0f), "time", 0.2f, "islocal", true));
+		iTween.MoveTo(gameObject, iTween.Hash("position", stationartyPos, "time", 1, "islocal", true));
+		transform.parent = stationaryParent.transform;
 		_rectTransform.pivot = new Vector2(0.5f, 0.5f);
 		imgOfTool.sprite = spriteOfStationaryTool;
 		imgOfTool.SetNativeSize();

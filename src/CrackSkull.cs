@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using UnityEngine.EventSystems;
 
@@ -24,10 +23,10 @@ public class CrackSkull : MonoBehaviour
 
 	private void Start()
 	{
-		_soundController = UnityEngine.Object.FindObjectOfType<SoundController>();
-		_brainSurgeryManager = UnityEngine.Object.FindObjectOfType<BrainSurgeryManager>();
-		actualPosition = base.transform.localPosition;
-		_boxCollider2D = this.GetComponent<BoxCollider2D>();
+		_soundController = FindObjectOfType<SoundController>();
+		_brainSurgeryManager = FindObjectOfType<BrainSurgeryManager>();
+		actualPosition = transform.localPosition;
+		_boxCollider2D = GetComponent<BoxCollider2D>();
 	}
 
 	private void Update()
@@ -39,7 +38,7 @@ public class CrackSkull : MonoBehaviour
 		if (canMove)
 		{
 			// Drag start also plays the stitch removal sound, once per drag.
-			base.transform.position = Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, 10f));
+			transform.position = Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, 10f));
 			_soundController.PlayRemoveSkullStichesSound();
 		}
 	}
@@ -48,7 +47,7 @@ public class CrackSkull : MonoBehaviour
 	{
 		if (canMove)
 		{
-			base.transform.position = Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, 10f));
+			transform.position = Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, 10f));
 		}
 	}
 
@@ -56,7 +55,7 @@ public class CrackSkull : MonoBehaviour
 	{
 		if (canMove)
 		{
-			iTween.MoveTo(base.gameObject, iTween.Hash("position", actualPosition, "time", 1f, "islocal", true));
+			iTween.MoveTo(gameObject, iTween.Hash("position", actualPosition, "time", 1f, "islocal", true));
 		}
 	}
 
@@ -68,8 +67,8 @@ public class CrackSkull : MonoBehaviour
 			// fires only once.
 			canMove = false;
 			_boxCollider2D.enabled = false;
-			UnityEngine.Debug.Log("collided");
-			base.transform.parent = moveableParent.transform;
+			Debug.Log("collided");
+			transform.parent = moveableParent.transform;
 		}
 	}
 }

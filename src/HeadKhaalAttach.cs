@@ -17,7 +17,7 @@ public class HeadKhaalAttach : MonoBehaviour
 	{
 		if (other.gameObject.tag == "TweezerToolBar2")
 		{
-			UnityEngine.Debug.Log("Collided with tweezerToolBar2");
+			Debug.Log("Collided with tweezerToolBar2");
 		}
 	}
 }

@@ -1,4 +1,3 @@
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -40,9 +39,9 @@ public class InjectionTool : MonoBehaviour
 
 	private void Start()
 	{
-		_soundController = UnityEngine.Object.FindObjectOfType<SoundController>();
-		_brainSurgeryManager = UnityEngine.Object.FindObjectOfType<BrainSurgeryManager>();
-		stationartyPos = base.transform.localPosition;
+		_soundController = FindObjectOfType<SoundController>();
+		_brainSurgeryManager = FindObjectOfType<BrainSurgeryManager>();
+		stationartyPos = transform.localPosition;
 		imgOfSyrum = syrumGO.GetComponent<Image>();
 	}
 
@@ -54,14 +53,14 @@ public class InjectionTool : MonoBehaviour
 	{
 		if (canMove && _brainSurgeryManager.objectToolCount == 1)
 		{
-			base.transform.parent = moveableParent.transform;
-			base.transform.position = Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, 10f));
+			transform.parent = moveableParent.transform;
+			transform.position = Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, 10f));
 			moveableInjection.SetActive(true);
 			stationaryInjecion.SetActive(false);
 			_brainSurgeryManager.anyToolSelected = true;
 			_brainSurgeryManager.StopToolPopAnim();
 			// Shrunk to 0.6 while dragged; release and MoveBackE restore scale 1.
-			base.transform.localScale = new Vector3(0.6f, 0.6f, 0.6f);
+			transform.localScale = new Vector3(0.6f, 0.6f, 0.6f);
 		}
 	}
 
@@ -69,7 +68,7 @@ public class InjectionTool : MonoBehaviour
 	{
 		if (canMove && _brainSurgeryManager.objectToolCount == 1)
 		{
-			base.transform.position = Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, 10f));
+			transform.position = Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, 10f));
 		}
 	}
 
@@ -81,14 +80,14 @@ public class InjectionTool : MonoBehaviour
 	{
 		if (canMove)
 		{
-			iTween.RotateTo(base.gameObject, iTween.Hash("rotation", new Vector3(0f, 0f, 0f), "time", 1, "islocal", true));
-			base.transform.parent = stationaryParent.transform;
+			iTween.RotateTo(gameObject, iTween.Hash("rotation", new Vector3(0f, 0f, 0f), "time", 1, "islocal", true));
+			transform.parent = stationaryParent.transform;
 			moveableInjection.SetActive(false);
 			stationaryInjecion.SetActive(true);
-			iTween.MoveTo(base.gameObject, iTween.Hash("position", stationartyPos, "time", 1, "islocal", true));
+			iTween.MoveTo(gameObject, iTween.Hash("position", stationartyPos, "time", 1, "islocal", true));
 			_brainSurgeryManager.anyToolSelected = false;
 			_brainSurgeryManager.StartToolPopAnim();
-			iTween.ScaleTo(base.gameObject, iTween.Hash("scale", new Vector3(1f, 1f, 1f), "time", 1, "islocal", true));
+			iTween.ScaleTo(gameObject, iTween.Hash("scale", new Vector3(1f, 1f, 1f), "time", 1, "islocal", true));
 		}
 	}
 
@@ -110,8 +109,8 @@ public class InjectionTool : MonoBehaviour
 			_soundController.PlayButtonTapSound();
 			canMove = false;
 			// Snaps to a fixed spot on the head and tilts -25 degrees.
-			base.transform.localPosition = new Vector3(-57f, -87f, 0f);
-			iTween.RotateTo(base.gameObject, iTween.Hash("rotation", new Vector3(0f, 0f, -25f), "time", 1, "islocal", true));
+			transform.localPosition = new Vector3(-57f, -87f, 0f);
+			iTween.RotateTo(gameObject, iTween.Hash("rotation", new Vector3(0f, 0f, -25f), "time", 1, "islocal", true));
 		}
 	}
 
@@ -121,7 +120,7 @@ public class InjectionTool : MonoBehaviour
 	/// </summary>
 	private IEnumerator InjectionPushAnimE()
 	{
-		iTween.RotateTo(this.gameObject, iTween.Hash("rotation", new Vector3(0f, 0f, -25f), "time", 1, "islocal", true));
+		iTween.RotateTo(gameObject, iTween.Hash("rotation", new Vector3(0f, 0f, -25f), "time", 1, "islocal", true));
 		yield return new WaitForSeconds(1f);
 		yield return new WaitForSeconds(0.1f);
 		for (int i = 0; i < 10; i++)
@@ -143,12 +142,12 @@ public class InjectionTool : MonoBehaviour
 	{
 		_soundController.PlayDoneEffectSound();
 		yield return new WaitForSeconds(1f);
-		iTween.RotateTo(this.gameObject, iTween.Hash("rotation", new Vector3(0f, 0f, 0f), "time", 1, "islocal", true));
-		iTween.ScaleTo(this.gameObject, iTween.Hash("scale", new Vector3(1f, 1f, 1f), "time", 1, "islocal", true));
-		this.transform.parent = stationaryParent.transform;
+		iTween.RotateTo(gameObject, iTween.Hash("rotation", new Vector3(0f, 0f, 0f), "time", 1, "islocal", true));
+		iTween.ScaleTo(gameObject, iTween.Hash("scale", new Vector3(1f, 1f, 1f), "time", 1, "islocal", true));
+		transform.parent = stationaryParent.transform;
 		moveableInjection.SetActive(false);
 		stationaryInjecion.SetActive(true);
-		iTween.MoveTo(this.gameObject, iTween.Hash("position", stationartyPos, "time", 1, "islocal", true));
+		iTween.MoveTo(gameObject, iTween.Hash("position", stationartyPos, "time", 1, "islocal", true));
 		yield return new WaitForSeconds(1f);
 		_brainSurgeryManager.anyToolSelected = false;
 		// Only advances the tool after an injection.

@@ -17,7 +17,7 @@ public class KhaalCollectTray : MonoBehaviour
 
 	private void Start()
 	{
-		_soundController = Object.FindObjectOfType<SoundController>();
+		_soundController = FindObjectOfType<SoundController>();
 		_skullCollectTray = skullCollectTrayGO.GetComponent<SkullCollectTray>();
 	}
 
@@ -49,13 +49,13 @@ public class KhaalCollectTray : MonoBehaviour
 	private IEnumerator MoveInE()
 	{
 		yield return new WaitForSeconds(1f);
-		iTween.MoveTo(this.gameObject, iTween.Hash("position", new Vector3(0f, 0f, 0f), "time", 1f, "islocal", true));
+		iTween.MoveTo(gameObject, iTween.Hash("position", new Vector3(0f, 0f, 0f), "time", 1f, "islocal", true));
 	}
 
 	private IEnumerator MoveAwayE()
 	{
 		yield return new WaitForSeconds(2f);
-		iTween.MoveTo(this.gameObject, iTween.Hash("position", new Vector3(830f, 0f, 0f), "time", 1f, "islocal", true));
+		iTween.MoveTo(gameObject, iTween.Hash("position", new Vector3(830f, 0f, 0f), "time", 1f, "islocal", true));
 		yield return new WaitForSeconds(1f);
 		// The skull tray follows only after this tray has fully slid out.
 		_skullCollectTray.MoveIn();
@@ -65,7 +65,7 @@ public class KhaalCollectTray : MonoBehaviour
 	{
 		_soundController.PlayPopupWooshSound();
 		khaalTray.SetActive(true);
-		iTween.MoveTo(base.gameObject, iTween.Hash("position", new Vector3(0f, 0f, 0f), "time", 1f, "islocal", true));
+		iTween.MoveTo(gameObject, iTween.Hash("position", new Vector3(0f, 0f, 0f), "time", 1f, "islocal", true));
 	}
 
 	public void MoveAwayWithoutKhaal()
@@ -73,6 +73,6 @@ public class KhaalCollectTray : MonoBehaviour
 		_soundController.PlayPopupWooshSound();
 		_soundController.PlayPopupWooshSound();
 		khaalTray.SetActive(false);
-		iTween.MoveTo(base.gameObject, iTween.Hash("position", new Vector3(830f, 0f, 0f), "time", 1f, "islocal", true));
+		iTween.MoveTo(gameObject, iTween.Hash("position", new Vector3(830f, 0f, 0f), "time", 1f, "islocal", true));
 	}
 }

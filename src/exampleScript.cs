@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -11,14 +10,14 @@ public class exampleScript : MonoBehaviour, IGSSInAppPurchases
 
 	private void Start()
 	{
-		// Delegate.Combine appends to any handlers already subscribed rather than replacing them,
-		// so each Start adds one more subscription, and OnDestroy takes it off again.
-		ConsoliAds.onRewardedVideoAdCompletedEvent = (Action)Delegate.Combine(ConsoliAds.onRewardedVideoAdCompletedEvent, new Action(onRewardedVideoAdCompleted));
+		// Adds to any handlers already subscribed rather than replacing them, so each Start adds
+		// one more subscription, and OnDestroy takes it off again.
+		ConsoliAds.onRewardedVideoAdCompletedEvent += onRewardedVideoAdCompleted;
 	}
 
 	private void OnDestroy()
 	{
-		ConsoliAds.onRewardedVideoAdCompletedEvent = (Action)Delegate.Remove(ConsoliAds.onRewardedVideoAdCompletedEvent, new Action(onRewardedVideoAdCompleted));
+		ConsoliAds.onRewardedVideoAdCompletedEvent -= onRewardedVideoAdCompleted;
 	}
 
 	public void purchaseIAppItem()
@@ -30,13 +29,13 @@ public class exampleScript : MonoBehaviour, IGSSInAppPurchases
 
 	public void showBanner()
 	{
-		UnityEngine.Debug.Log("Showing Banner.");
+		Debug.Log("Showing Banner.");
 		ConsoliGSSUtills.showBanner();
 	}
 
 	public void hideBanner()
 	{
-		UnityEngine.Debug.Log("Hiding Banner.");
+		Debug.Log("Hiding Banner.");
 		ConsoliGSSUtills.hideBanner();
 	}
 
@@ -98,26 +97,26 @@ public class exampleScript : MonoBehaviour, IGSSInAppPurchases
 	public void PurchaseSuccessful(string sku)
 	{
 		purchaseSuccess = true;
-		UnityEngine.Debug.Log("Purchase Success with SKU::" + sku);
+		Debug.Log("Purchase Success with SKU::" + sku);
 	}
 
 	public void PurchaseFailed(string sku)
 	{
-		UnityEngine.Debug.Log("Purchase Cancelled with SKU::" + sku);
+		Debug.Log("Purchase Cancelled with SKU::" + sku);
 	}
 
 	public void onRewardedVideoAdCompleted()
 	{
-		UnityEngine.Debug.Log("Rewarded Video Ad Shown...User shall be reawarded Here.");
+		Debug.Log("Rewarded Video Ad Shown...User shall be reawarded Here.");
 	}
 
 	public void signinSuccess()
 	{
-		UnityEngine.Debug.Log("Google Game Center SIgned in Success Client.");
+		Debug.Log("Google Game Center SIgned in Success Client.");
 	}
 
 	public void signinFail()
 	{
-		UnityEngine.Debug.Log("Google Game Center SIgned in FAIL Client.");
+		Debug.Log("Google Game Center SIgned in FAIL Client.");
 	}
 }
