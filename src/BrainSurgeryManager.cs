@@ -160,7 +160,7 @@ public class BrainSurgeryManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Not started anywhere shown; as written, when anyToolSelected is true the loop never yields
+	/// Not started anywhere; as written, when anyToolSelected is true the loop never yields
 	/// and would hang the frame.
 	/// </summary>
 	private IEnumerator ToolPopAnimE()

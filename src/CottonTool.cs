@@ -36,7 +36,7 @@ public class CottonTool : MonoBehaviour
 	private bool canMove = true;
 
 	/// <summary>
-	/// Not read by the shown code.
+	/// Not read anywhere.
 	/// </summary>
 	private Vector2 moveRectSize = new Vector2(100f, 180f);
 

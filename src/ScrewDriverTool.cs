@@ -45,7 +45,7 @@ public class ScrewDriverTool : MonoBehaviour
 
   public GameObject khaalCollectTrayGO;
 
-  private KhaalCollectTray _khallCollectTray;
+  private KhaalCollectTray _khaalCollectTray;
 
   public GameObject headKhaalAttachGO;
 
@@ -61,7 +61,7 @@ public class ScrewDriverTool : MonoBehaviour
     // here, before any drag reparents the tool.
     stationartyPos = transform.localPosition;
     _boxCollider2D = GetComponent<BoxCollider2D>();
-    _khallCollectTray = khaalCollectTrayGO.GetComponent<KhaalCollectTray>();
+    _khaalCollectTray = khaalCollectTrayGO.GetComponent<KhaalCollectTray>();
   }
 
   private void FixedUpdate()
@@ -216,7 +216,7 @@ public class ScrewDriverTool : MonoBehaviour
     {
       canMove = false;
       // The khaal tray and the head attachment appear only after the last screw.
-      _khallCollectTray.MoveInWithKhaal();
+      _khaalCollectTray.MoveInWithKhaal();
       headKhaalAttachGO.SetActive(true);
       _boxCollider2D.enabled = false;
     }

@@ -21,7 +21,6 @@ public class SettingButtonsScript : MonoBehaviour {
 		musicOffSprite = Resources.Load<Sprite> (musicOffLocation);
 		Debug.Log (musicOnSprite);
 		imgMusicBtn = musicBtn.GetComponent<Image> ();
-		imgMusicBtn = musicBtn.GetComponent<Image> ();
 		// The icon follows the saved KEY_SOUND value, which covers both background music and its
 		// button.
 		if (MyUtils.GetBool (MyConstants.KEY_SOUND) == true) {

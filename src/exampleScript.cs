@@ -92,7 +92,7 @@ public class exampleScript : MonoBehaviour, IGSSInAppPurchases
 	}
 
 	/// <summary>
-	/// Sets purchaseSuccess, which nothing shown here reads.
+	/// Sets purchaseSuccess, which nothing reads.
 	/// </summary>
 	public void PurchaseSuccessful(string sku)
 	{
